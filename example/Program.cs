@@ -1,7 +1,6 @@
 // Does the Unity player's part: builds scene "main" in code with the scripts set as the Inspector
 // would, turns typed commands into clicks and trigger events, and runs frames.
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -12,11 +11,10 @@ public static class Program
 {
     public static void Main()
     {
-        bool quit = false;
-        Application.quitting += () => quit = true;
+        Application.quitting += () => Environment.Exit(0);
         Console.WriteLine(Open());
         string line;
-        while (!quit && (line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null)
         {
             Console.WriteLine(Command(line));
         }
@@ -43,15 +41,12 @@ public static class Program
             case "drop": Click<MakeBallDrop>("Drop Ball Button", s => s.SetFalse()); break;
             case "restart": Click<MakeBallDrop>("Restart Menu", s => s.RestartTheGame()); break;
             case "name":
-                Click<GetPlayerName>("Name Input", s =>
-                {
-                    Find("Name Input").GetComponent<Text>().text = text;
-                    s.SetPlayerName();
-                });
+                Find("Name Input").GetComponent<Text>().text = text;
+                Click<GetPlayerName>("Name Input", s => s.SetPlayerName());
                 break;
             case "cup": Enter("Cup"); break;
             case "miss": Enter("Ball Remover"); break;
-            case "wait": return Frames((int)Math.Round(float.Parse(text, CultureInfo.InvariantCulture) * 10));
+            case "wait": return Frames((int)Math.Round(float.Parse(text) * 10));
         }
         return Frames(1);
     }
@@ -62,13 +57,11 @@ public static class Program
         {
             Engine.Frame(0.1f);
         }
-        return string.Join(" | ", Engine.scene.Where(o => o.activeSelf)
-            .Select(o => o.GetComponent<Text>() is Text t ? o.name + " " + t.text : o.name));
+        return string.Join(" | ", Engine.scene.Where(o => o.activeSelf).Select(o => (o.name + " " + o.GetComponent<Text>()?.text).Trim()));
     }
 
     static GameObject Find(string name) => Engine.scene.First(o => o.name == name);
 
-    // A click reaches its button only while the panel that holds it is shown.
     static void Click<T>(string panel, Action<T> press)
     {
         if (Find(panel).activeSelf)
@@ -77,7 +70,6 @@ public static class Program
         }
     }
 
-    // The oldest ball still in the scene enters the trigger.
     static void Enter(string trigger)
     {
         GameObject ball = Engine.scene.FirstOrDefault(o => o.name == "Ball");
@@ -113,8 +105,8 @@ public static class Program
         closeCredits.credits = credits;
         closeCredits.startMenu = startMenu;
         // Private [SerializeField] fields, set by reflection as Unity's serializer does.
-        void Serialize(string field, object value) => typeof(GetPlayerName).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(startMenu.GetComponent<GetPlayerName>(), value);
+        void Serialize(string field, object value) =>
+            typeof(GetPlayerName).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(startMenu.GetComponent<GetPlayerName>(), value);
         Serialize("userInputText", nameText);
         Serialize("inputField", nameText.gameObject);
 
@@ -125,7 +117,10 @@ public static class Program
         makeBallDrop.scoreText = Add<Text>("Score");
         makeBallDrop.topScoreText = Add<Text>("Top Score");
         makeBallDrop.ballDrop = Add<AudioSource>("Drop Sound");
-        makeBallDrop.restartMenu = Hidden("Restart Menu");
+        makeBallDrop.restartMenu = Hidden("Restart Menu", typeof(UploadPlayerScore));
+        var upload = makeBallDrop.restartMenu.GetComponent<UploadPlayerScore>();
+        upload.makeBallDrop = makeBallDrop;
+        upload.databaseUrl = Environment.GetEnvironmentVariable("SCORES_URL") ?? "http://127.0.0.1:5080";
         makeBallDrop.removeAds = Hidden("Remove Ads");
 
         var makePoints = Add<MakePoints>("Cup");

@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
 using System.Text;
+using Newtonsoft.Json;
 using UnityEngine;
 
 public class UploadPlayerScore : MonoBehaviour
 {
     public MakeBallDrop makeBallDrop;
+    public string databaseUrl;
 
     public void Start()
     {
@@ -47,5 +49,7 @@ public class UploadPlayerScore : MonoBehaviour
         // client's.
         timestamp.Add(".sv", "timestamp");
         value.Add("time", timestamp);
+
+        new WWW(databaseUrl + "/scores.json", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value)));
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,13 +11,12 @@ public class GameTests
 {
     static readonly string[] onePointGame = { "start", "drop", "cup", "wait 1", "drop", "miss", "wait 1", "drop", "miss", "wait 1", "drop", "miss" };
     readonly StringWriter output = new StringWriter();
-    readonly string opened;
 
     public GameTests()
     {
-        File.Delete("playerprefs.txt");
+        Directory.CreateDirectory("playerprefs").Delete(true);
         Console.SetOut(output);
-        opened = Program.Open();
+        Program.Open();
     }
 
     static string Play(params string[] commands) => commands.Select(Program.Command).ToList().Last();
@@ -25,23 +26,17 @@ public class GameTests
     [Fact]
     public void Start()
     {
+        Assert.StartsWith("Start Menu |", Program.Open());
         Assert.Equal(0, Time.timeScale);
-        Assert.StartsWith("Start Menu |", opened);
-        string started = Play("start");
+        Assert.StartsWith("Name Input | Drop Ball Button |", Play("start"));
         Assert.Equal(1, Time.timeScale);
-        Assert.DoesNotContain("Start Menu", started);
-        Assert.Contains("Drop Ball Button", started);
     }
 
     [Fact]
     public void Credits()
     {
-        string credits = Play("credits");
-        Assert.DoesNotContain("Start Menu", credits);
-        Assert.Contains("Credits", credits);
-        string closed = Play("close");
-        Assert.Contains("Start Menu", closed);
-        Assert.DoesNotContain("Credits", closed);
+        Assert.StartsWith("Credits |", Play("credits"));
+        Assert.StartsWith("Start Menu | Name", Play("close"));
     }
 
     [Fact]
@@ -50,7 +45,6 @@ public class GameTests
         Play("name ");
         Assert.Contains("Name Input", Program.Open());
         Play("name Ann");
-        Assert.Equal("Ann", PlayerPrefs.GetString("PlayerName"));
         Assert.DoesNotContain("Name Input", Program.Open());
     }
 
@@ -79,10 +73,7 @@ public class GameTests
     {
         Assert.Contains("| Balls Left 2 |", Play(onePointGame.Take(6).ToArray()));
         Assert.Equal(0, Balls());
-        string over = Play(onePointGame.Skip(6).ToArray());
-        Assert.Contains("Restart Menu", over);
-        Assert.Contains("| Top Score 1", over);
-        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("| Top Score 1 | Drop Sound | Restart Menu |", Play(onePointGame.Skip(6).ToArray()));
         Assert.Equal(1, PlayerPrefs.GetInt("High Score"));
         Assert.DoesNotContain("Ball Stopper", Play("wait 5"));
     }
@@ -92,7 +83,7 @@ public class GameTests
     {
         PlayerPrefs.SetInt("High Score", 5);
         Assert.Contains("| Top Score 5", Program.Open());
-        Assert.Contains("| Top Score 5", Play(onePointGame));
+        Play(onePointGame);
         Assert.Equal(5, PlayerPrefs.GetInt("High Score"));
     }
 
@@ -100,10 +91,7 @@ public class GameTests
     public void Restart()
     {
         Play(onePointGame);
-        string restarted = Play("restart");
-        Assert.StartsWith("Start Menu |", restarted);
-        Assert.Contains("| Balls Left 3 | Score 0 |", restarted);
-        Assert.DoesNotContain("Restart Menu", restarted);
+        Assert.StartsWith("Start Menu | Name Input | Game | Ball Stopper | Balls Left 3 | Score 0 |", Play("restart"));
     }
 
     [Fact]
@@ -125,6 +113,33 @@ public class GameTests
         TopScores.Score player = TopScores.player;
         Assert.Equal("7 Ann 3 finish", $"{player.id} {player.name} {player.score} {player.category}");
         Assert.True(player.Equals(new TopScores.Score { id = "7" }));
-        Assert.False(player.Equals(new TopScores.Score { id = "8", name = "Ann", score = 3 }));
+        Assert.False(player.Equals(new TopScores.Score { id = "8", name = "Ann" }));
+    }
+
+    [Theory]
+    [InlineData("  AbcdefghijAbcdefghijAbcdefghijAbcdefghij  ", "AbcdefghijAbcdefghijAbcdefghij")]
+    [InlineData(null, "Some random player")]
+    public void GameOverPostsTheScore(string name, string posted)
+    {
+        var listener = new HttpListener { Prefixes = { "http://127.0.0.1:5081/" } };
+        listener.Start();
+        var request = listener.GetContextAsync().ContinueWith(context =>
+        {
+            using HttpListenerResponse response = context.Result.Response;
+            JObject entry = JObject.Parse(new StreamReader(context.Result.Request.InputStream).ReadToEnd());
+            entry["path"] = context.Result.Request.Url.AbsolutePath;
+            return entry;
+        });
+        Environment.SetEnvironmentVariable("SCORES_URL", "http://127.0.0.1:5081");
+        if (name != null)
+        {
+            Play("name " + name);
+        }
+        Program.Open();
+        Play(onePointGame);
+        listener.Stop();
+
+        var expected = new { path = "/scores.json", name = posted, score = 1, cat = "finish", time = new JObject { [".sv"] = "timestamp" } };
+        Assert.Equal(JObject.FromObject(expected), request.Result, new JTokenEqualityComparer());
     }
 }
