@@ -1,6 +1,7 @@
 // Does the Unity player's part: builds scene "main" in code with the scripts set as the Inspector
 // would, turns typed commands into clicks and trigger events, and runs frames.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -46,7 +47,7 @@ public static class Program
                 break;
             case "cup": Enter("Cup"); break;
             case "miss": Enter("Ball Remover"); break;
-            case "wait": return Frames((int)Math.Round(float.Parse(text) * 10));
+            case "wait": return Frames((int)Math.Round(float.Parse(text, CultureInfo.InvariantCulture) * 10));
         }
         return Frames(1);
     }
