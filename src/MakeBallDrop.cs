@@ -81,9 +81,9 @@ public class MakeBallDrop : MonoBehaviour
         ballStopper.SetActive(true);
     }
     /// <summary>
-    /// Type reads and writes the score; MakePoints increments it through this.
+    /// Reads and writes the score; MakePoints increments it through this.
     /// </summary>
-    public int Type { get => mScore; set => mScore = value; }
+    public int Score { get => mScore; set => mScore = value; }
     public int BallsLeft { get => mBallsLeft; set => mBallsLeft = value; }
 
     public int getScore { get => mScore;}

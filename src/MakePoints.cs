@@ -33,9 +33,9 @@ public class MakePoints : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
         
-            scoreCount = makeBallDrop.Type;
+            scoreCount = makeBallDrop.Score;
             scoreCount = scoreCount + 1;
-            makeBallDrop.Type = scoreCount;
+            makeBallDrop.Score = scoreCount;
             point.Play();
             Debug.Log("1 point!");
 
