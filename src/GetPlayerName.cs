@@ -18,7 +18,7 @@ public class GetPlayerName : MonoBehaviour
 
     public void SetPlayerName()
     {
-        string playerName = userInputText.text.ToString();
+        string playerName = userInputText.text;
         Debug.Log("Player Name: " + playerName);
 
         // Overwrites any earlier name, including with an empty string.
